@@ -20,8 +20,7 @@ public class ScoreUI : MonoBehaviour
 
     /// <summary>
     /// The checks below run in ascending order and later ones overwrite earlier ones, so the
-    /// highest threshold passed wins. Exactly 0 matches none and leaves whatever headline the scene
-    /// had.
+    /// highest threshold passed wins.
     /// </summary>
     public void Open()
     {
@@ -34,7 +33,7 @@ public class ScoreUI : MonoBehaviour
             Headline.text = "SUSPENDIERT";
             Nachricht.text = "Das Bunte Ministerium erklaert sie hiermit des Amtes enthoben. Sie treffen die falschen Urteile und sind zu kritisch.";
         }
-        if (Manager.Instance.Treuepunkte > 0)
+        if (Manager.Instance.Treuepunkte >= 0)
         {
             Headline.text = "KUENDIGUNG";
             Nachricht.text = "Hiermit erklaeren wir sie offiziell fuer gekuendigt, sie diuerfen bis Vertragsende bei uns arbeiten. Sie sind zu kritisch.";
