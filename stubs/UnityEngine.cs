@@ -54,10 +54,10 @@ namespace UnityEngine
         }
 
         /// <summary>The components on this object and its children, in hierarchy order, skipping hidden objects.</summary>
-        public T[] GetComponentsInChildren<T>() => Shown().SelectMany(o => o.components.OfType<T>()).ToArray();
+        public T[] GetComponentsInChildren<T>() => Active().SelectMany(o => o.components.OfType<T>()).ToArray();
 
-        internal IEnumerable<GameObject> Shown() =>
-            activeSelf ? new[] { this }.Concat(children.ToList().SelectMany(c => c.Shown())) : Enumerable.Empty<GameObject>();
+        internal IEnumerable<GameObject> Active() =>
+            activeSelf ? new[] { this }.Concat(children.ToList().SelectMany(c => c.Active())) : Enumerable.Empty<GameObject>();
 
         internal GameObject Copy(GameObject parent)
         {
@@ -227,16 +227,13 @@ namespace UnityEngine
         }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public class HeaderAttribute : Attribute
     {
         public HeaderAttribute(string header) { }
     }
 
-    [AttributeUsage(AttributeTargets.Field)]
     public class HideInInspector : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Class)]
     public class CreateAssetMenuAttribute : Attribute
     {
         public string fileName;
@@ -258,9 +255,9 @@ namespace UnityEngine
 
         internal static double Now => frame * (double)Step;
 
-        static List<GameObject> Shown => roots.ToList().SelectMany(root => root.Shown()).ToList();
+        static List<GameObject> Active => roots.ToList().SelectMany(root => root.Active()).ToList();
 
-        internal static IEnumerable<T> Components<T>() => Shown.SelectMany(o => o.components.OfType<T>());
+        internal static IEnumerable<T> Components<T>() => Active.SelectMany(o => o.components.OfType<T>());
 
         /// <summary>Unloads the scene; the next frame builds the one registered under index.</summary>
         internal static void Load(int index)
@@ -271,7 +268,7 @@ namespace UnityEngine
         }
 
         /// <summary>One frame: Awake, then Start, then Update on active objects, then the due coroutines.</summary>
-        public static void Frame()
+        static void Frame()
         {
             frame++;
             if (pending != null)
@@ -334,7 +331,7 @@ namespace UnityEngine
         public static string Screen()
         {
             StringBuilder screen = new StringBuilder(FormattableString.Invariant($"--- {Now:0.00} s ---\n"));
-            foreach (GameObject o in Shown)
+            foreach (GameObject o in Active)
             {
                 string[] shown = o.components.Select(c => c.Shown).Where(s => s != null).ToArray();
                 if (shown.Length > 0)
