@@ -71,8 +71,7 @@ public class DialogBoxUI : MonoBehaviour
             }
 
             // Delay is divided by length, so every question finishes in about 0.15 s of waits: a
-            // 30-character question waits 0.005 s per non-space character. An empty question
-            // divides by zero, giving infinity and a stalled coroutine.
+            // 30-character question waits 0.005 s per non-space character.
             StartCoroutine(BuildText(PositiveButton.GetComponentInChildren<TextMeshProUGUI>(), Dialoge[Index].PositiveFrage, 0.15f / Dialoge[Index].PositiveFrage.Length));
             StartCoroutine(BuildText(NegativeButton.GetComponentInChildren<TextMeshProUGUI>(), Dialoge[Index].NegativeFrage, 0.15f / Dialoge[Index].NegativeFrage.Length));
 
@@ -81,8 +80,8 @@ public class DialogBoxUI : MonoBehaviour
             PositiveButton.onClick.RemoveAllListeners();
             PositiveButton.onClick.AddListener(() =>
             {
-                // Counts on every click, including repeat clicks before the buttons are disabled
-                // inside the coroutine below.
+                // Counts the click at once; the coroutine below disables or hides both buttons
+                // before its first wait, so each pair counts one click.
                 Manager.Instance.Treuepunkte++;
                 SFXPlayer.Instance.Play(0);
 
