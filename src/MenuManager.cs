@@ -9,7 +9,8 @@ public class MenuManager : MonoBehaviour
     public GameObject LetzterHintergrund;
     private Transform CameraTransform;
     /// <summary>
-    /// Width of one background tile; each new tile is placed 21.85 units right of the last one.
+    /// X of the newest background tile, first LetzterHintergrund's; each new tile is placed one tile's
+    /// width, 21.85 units, right of it.
     /// </summary>
     private float LastBackgroundX = 21.85f;
 
